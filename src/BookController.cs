@@ -43,6 +43,15 @@ public class BookController : MonoBehaviour {
 
 	private bool m_allBooksSelected;
 
+	/// <summary>
+	/// The codes AddBooksYo shows after "Error: 0x"; None (0) means no error.
+	/// </summary>
+	public enum ErrorCodes {
+		None,
+		NotSet,
+		LoadBooks
+	}
+
 	#region singleton
 
 	/// <summary>
