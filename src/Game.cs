@@ -314,6 +314,7 @@ public class Game : MonoBehaviour {
 
         SaveSettings();
 
+        m_assetPath = assetPath;
         WebViewWrapper.GetWebViewObject().ResetDataString();
         m_isBookLoadComplete = BookLoadStatus.Running;
         
@@ -322,12 +323,9 @@ public class Game : MonoBehaviour {
         OVRPlugin.cpuLevel = 3;
         OVRPlugin.gpuLevel = 3;
 
-        // The body only calls StartCoroutine, so the load itself runs as a coroutine. isPackaged
-        // is not passed on; false is always used.
-        m_bookLoadThread = Utils.CreateThread(() =>
-        {
-            StartCoroutine(_LoadBook(assetPath, false));
-        });
+        // The load runs as a coroutine on the main thread. isPackaged is not passed on; false is
+        // always used.
+        StartCoroutine(_LoadBook(assetPath, false));
     }
 
 
@@ -338,6 +336,8 @@ public class Game : MonoBehaviour {
     /// </summary>
     public IEnumerator _LoadBook(string assetPath, bool isPackaged)
     {
+        // Waits one frame, so the caller has closed its menu before the book's text is cleared.
+        yield return null;
         m_textComponent.text = string.Empty;
         yield return StartCoroutine(m_book.Load(assetPath, isPackaged));
 

@@ -139,7 +139,7 @@ public class NameController : MonoBehaviour {
      * - custom name state: "The quick brown fox"
      * */
     public void FullReset () {
-        // RoomName keeps its old text here; only the word list, label and count are cleared.
+        RoomName = string.Empty;
         words.Clear();
         MainText.text = string.Empty;
         currentCharacters = 0;

@@ -135,11 +135,10 @@ public class SaveManager
     {
         try
         {
-            // List.RemoveAt throws ArgumentOutOfRangeException, not IndexOutOfRangeException. The
-            // change is also not written to PlayerPrefs here.
             m_librarySettings.librarySettings.RemoveAt(librarySettingIndex);
+            SaveAllLibraryData();
         }
-        catch (System.IndexOutOfRangeException)
+        catch (System.ArgumentOutOfRangeException)
         {
             Debug.Log("Error: index out of range");
         }
