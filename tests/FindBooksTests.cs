@@ -23,8 +23,7 @@ public class FindBooksTests
     public void BundledBooksAreCopiedOnlyWhenBothAreMissing()
     {
         Reader.Clean();
-        Directory.CreateDirectory("//sdcard/epub");
-        File.Copy(Path.Combine(Application.streamingAssetsPath, "epub/TheBrothersKaramazov.epub"), "//sdcard/epub/TheBrothersKaramazov.epub");
+        Reader.CopyBundledBook("TheBrothersKaramazov", "TheBrothersKaramazov");
         Player player = Reader.Restart();
         player.Run("call UIStateManager ChangeToBookMenu");
 

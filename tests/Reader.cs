@@ -62,6 +62,13 @@ static class Reader
         player.Run("click " + buttons[nth - 1].Groups[1].Value);
     }
 
+    // Puts a copy of a bundled book on /sdcard/epub under the given name.
+    public static void CopyBundledBook(string bundled, string name)
+    {
+        Directory.CreateDirectory("/sdcard/epub");
+        File.Copy(Path.Combine(Application.streamingAssetsPath, "epub/" + bundled + ".epub"), "/sdcard/epub/" + name + ".epub");
+    }
+
     // The active component of that type in the scene.
     public static T Find<T>() where T : Component
     {

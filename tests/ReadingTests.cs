@@ -23,8 +23,7 @@ public class ReadingTests
     public void ZipEntryLeavingTheBookFolderIsSkipped()
     {
         Reader.Clean();
-        Directory.CreateDirectory("/sdcard/epub");
-        File.Copy(Path.Combine(Application.streamingAssetsPath, "epub/TheBrothersKaramazov.epub"), "/sdcard/epub/TheBrothersKaramazov.epub");
+        Reader.CopyBundledBook("TheBrothersKaramazov", "TheBrothersKaramazov");
         using (ZipArchive zip = ZipFile.Open("/sdcard/epub/Frankenstein.epub", ZipArchiveMode.Create))
         {
             using (StreamWriter writer = new StreamWriter(zip.CreateEntry("../escaped.txt").Open())) writer.Write("x");

@@ -205,10 +205,9 @@ public class RoomTests
     public void MainMenuShowsFourBooksAPageAndOpensTheOneClicked()
     {
         Reader.Clean();
-        Directory.CreateDirectory("/sdcard/epub");
         foreach (string name in new[] { "A", "B", "C", "D" })
         {
-            File.Copy(Path.Combine(Application.streamingAssetsPath, "epub/Frankenstein.epub"), "/sdcard/epub/" + name + ".epub");
+            Reader.CopyBundledBook("Frankenstein", name);
         }
         Player player = Reader.Restart();
         player.Run("call UIStateManager ChangeToBookMenu");
