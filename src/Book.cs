@@ -11,10 +11,10 @@ public class Book : MonoBehaviour {
 
    
     //Paths to cache file
-    readonly string EPUB_JS_CACHE_PATH = Path.Combine(Application.temporaryCachePath, "epub.js");
-    readonly string EPUB_JS_ZIP_ASSET_PATH = Path.Combine(Application.streamingAssetsPath, "epub.js.zip");
-    readonly string EPUB_JS_CACHE_ASSET_PATH = Path.Combine(Application.temporaryCachePath, "epub.js.zip");
-    readonly string EPUB_BOOK_CACHE_ASSET_PATH = Path.Combine(Application.persistentDataPath, "epub/");
+    string EPUB_JS_CACHE_PATH { get { return Path.Combine(Application.temporaryCachePath, "epub.js"); } }
+    string EPUB_JS_ZIP_ASSET_PATH { get { return Path.Combine(Application.streamingAssetsPath, "epub.js.zip"); } }
+    string EPUB_JS_CACHE_ASSET_PATH { get { return Path.Combine(Application.temporaryCachePath, "epub.js.zip"); } }
+    string EPUB_BOOK_CACHE_ASSET_PATH { get { return Path.Combine(Application.persistentDataPath, "epub/"); } }
 
     WebViewObject m_webViewObject;
 
@@ -203,8 +203,11 @@ public class Book : MonoBehaviour {
                 }
             } catch (ZipException)
             {
-                UnityEngine.Debug.Log("Path already exists");
+                UnityEngine.Debug.Log("Zip error");
+                m_isLoading = false;
+                m_didErrorOccur = true;
             }
+            currentFile.Dispose();
 
             m_loadString = bookPath;
             print("Loading with: " + m_loadString);
@@ -234,7 +237,7 @@ public class Book : MonoBehaviour {
         m_zoomAmount = zoomAmount;
         // zoomAmount becomes an em value, so 0.5 gives "0.5em". It is saved first so
         // FinishLoadingEpub can apply it again after a reload.
-        m_webViewObject.EvaluateJS("Book.setStyle(\"font-size\", \"" + zoomAmount + "em\")");
+        m_webViewObject.EvaluateJS("Book.setStyle(\"font-size\", \"" + zoomAmount.ToString(System.Globalization.CultureInfo.InvariantCulture) + "em\")");
         OVRPlugin.cpuLevel = 3;
         OVRPlugin.gpuLevel = 3;
         print("zoom level: " + zoomAmount);
@@ -269,6 +272,7 @@ public class Book : MonoBehaviour {
         {
             print("Zip error");
         }
+        currentFile.Dispose();
         
     }
 

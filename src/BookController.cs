@@ -76,7 +76,7 @@ public class BookController : MonoBehaviour {
 		else
 			SelectedBookIDs.Add(bookID);
 		currentPage.ResetBooks(SelectedBookIDs);
-		nextMenuButton.SetActive(true);
+		nextMenuButton.SetActive(SelectedBookIDs.Count > 0);
 	}
 
 	/// <summary>
@@ -124,6 +124,8 @@ public class BookController : MonoBehaviour {
 		nextPageButton = transform.Find("NextPageButton").GetComponent<Button>();
 
 		SelectedBookIDs = new List<string>();
+		if (bigPages != null) smallPages.Concat(mediumPages).Concat(bigPages).ToList().ForEach(page => Destroy(page.gameObject));
+		currentSmallPage = currentMediumPage = currentBigPage = 0;
   		smallPages = new List<BookHolder2>();
 		mediumPages = new List<BookHolder2>();
 		bigPages = new List<BookHolder2>();
@@ -204,15 +206,15 @@ public class BookController : MonoBehaviour {
 			// Moving the page to last sibling draws it above the other hidden pages under the same
 			// parent.
 			bigPages[0].transform.SetAsLastSibling();
+			nextPageButton.interactable = numBigPages > 1;
 			currentPage = bigPages[0];
 			pageType = "big";
 		}
 
-		// An error code takes precedence over the empty-list message; the code is appended in
-		// decimal despite the "0x" prefix.
+		// An error code takes precedence over the empty-list message; the code is shown in hex.
 		if (bookErrorCode != 0){
 			m_errorText.gameObject.SetActive(true);
-			m_errorText.text = "Error: 0x" + bookErrorCode + " " + bookErrorString;
+			m_errorText.text = "Error: 0x" + bookErrorCode.ToString("X") + " " + bookErrorString;
 		}else{
             if (bookDataList.Count == 0){
                 m_errorText.gameObject.SetActive(true);
@@ -240,7 +242,8 @@ public class BookController : MonoBehaviour {
 	/// recomputes the arrow buttons from that page's position.
 	/// </summary>
 	private void SwitchPageSize(string size){
-		if(size == pageType)
+		// With no books there is no page of any size to show.
+		if(size == pageType || bookDataList.Count == 0)
 			return;
 		List<BookHolder2> pageList = null;
 		int index = 0;

@@ -51,6 +51,7 @@ public class BookItem2 : MonoBehaviour {
 		titleText.GetComponent<Text>().text = title;
 		authorText.GetComponent<Text>().text = author;
 		// Without a cover the image is kept as a translucent dark backing behind the text.
+		coverImage.GetComponent<Image>().sprite = null;
 		coverImage.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0.33f);
 		coverImage.GetComponent<Image>().type = Image.Type.Simple;
 		coverImage.GetComponent<Image>().preserveAspect = true;

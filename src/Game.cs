@@ -308,7 +308,7 @@ public class Game : MonoBehaviour {
         if (m_isBookLoadComplete == BookLoadStatus.Running || m_book.isLoading || WebViewWrapper.isLoaded == WebViewWrapper.LoadState.Loading){
             string error = "Cannot load book while another book is loading";
             print(error);
-            m_errorText = error;
+            m_textComponent.text = error;
             return;
         }
 

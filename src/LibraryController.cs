@@ -75,6 +75,7 @@ public class LibraryController : MonoBehaviour
             pages[0].GetComponent<Animator>().SetBool("Visible", true);
             pages[0].GetComponent<CanvasGroup>().interactable = true;
             pages[0].transform.SetAsLastSibling();
+            nextPageButton.interactable = pages.Count > 1;
         }
     }
 

@@ -79,6 +79,7 @@ public class MenuController : MonoBehaviour {
 			pages [0].GetComponent<CanvasGroup> ().interactable = true;
 			// Moves the page to the end of the sibling order so it draws above the hidden pages.
 			pages [0].transform.SetAsLastSibling ();
+			nextPageButton.interactable = pages.Count > 1;
 		}
 	}
 	
@@ -123,6 +124,8 @@ public class MenuController : MonoBehaviour {
 	}
 
 	public void Reset() {
+		// A room with no books has no page to show.
+		if (pages.Count == 0) return;
 		BookHolder p = pages [currentpage];
 		p.GetComponent<CanvasGroup> ().interactable = true;
 		p.GetComponent<Animator> ().SetBool ("Visible", true);
@@ -133,6 +136,8 @@ public class MenuController : MonoBehaviour {
 		foreach (BookHolder p in pages) {
 			Destroy (p.gameObject);
 		}
+		pages.Clear ();
+		numPages = 0;
 		// The next page turn starts counting from the first page.
 		currentpage = 0;
 	}

@@ -7,8 +7,8 @@ using UnityEngine.UI;
 
 public class MusicController : MonoBehaviour {
     /// <summary>
-    /// Index of the visible page; starts at 0 and moves only through OnClickLeft and OnClickRight,
-    /// always within 0..numPages-1.
+    /// Index of the visible page; AddMusicItems sets it to 0 and it moves only through OnClickLeft
+    /// and OnClickRight, always within 0..numPages-1.
     /// </summary>
     int currentpage;
     int numPages;
@@ -58,7 +58,9 @@ public class MusicController : MonoBehaviour {
         // "NextPageButton", or Find returns null and this throws.
         previousPageButton = transform.Find("PreviousPageButton").GetComponent<Button>();
         nextPageButton = transform.Find("NextPageButton").GetComponent<Button>();
+        if (pages != null) pages.ForEach(page => Destroy(page.gameObject));
         pages = new List<MusicHolder>();
+        currentpage = 0;
         previousPageButton.interactable = false;
 
         int numMusics = musicDatas.Count;
@@ -111,6 +113,7 @@ public class MusicController : MonoBehaviour {
             pages[0].GetComponent<CanvasGroup>().interactable = true;
             // Drawing last puts this page above the hidden siblings so it receives clicks.
             pages[0].transform.SetAsLastSibling();
+            nextPageButton.interactable = pages.Count > 1;
 
             currentPage = pages[0];
         }

@@ -43,9 +43,9 @@ public class MusicPlayer : MonoBehaviour {
     public void OnPlayOnClick()
     {
         print("unpause");
-        // Unpauses only if the source reports it is playing. Otherwise Play restarts the clip from
-        // the beginning.
-        if (m_player && m_player.isPlaying)
+        // A source that has played keeps its position while paused, so it is resumed there; one
+        // that never played is started.
+        if (m_player && m_player.time > 0)
         {
             m_player.UnPause();
         }
@@ -77,12 +77,13 @@ public class MusicPlayer : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Play is called before volume and loop are set, and it does nothing until a clip has loaded.
+    /// Play is called before volume and loop are set, and it does nothing until the clip and its
+    /// source exist.
     /// </summary>
     private void PlayMusic()
     {
         print("playing");
-        if (m_clip)
+        if (m_clip && m_player)
         {
             m_player.Play();
             m_player.volume = 1f;

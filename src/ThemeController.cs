@@ -83,6 +83,7 @@ public class ThemeController : MonoBehaviour {
             pages[0].GetComponent<CanvasGroup>().interactable = true;
             // Drawing last keeps the visible page above the hidden ones for clicks.
             pages[0].transform.SetAsLastSibling();
+            nextPageButton.interactable = pages.Count > 1;
 
             currentPage = pages[0];
         }

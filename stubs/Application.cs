@@ -11,14 +11,25 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static string persistentDataPath { get; internal set; }
+        static string s_persistentDataPath;
+        static string s_temporaryCachePath;
 
-        public static string temporaryCachePath { get; internal set; }
+        public static string persistentDataPath
+        {
+            get { return Engine.PathOutsideConstructor(s_persistentDataPath); }
+            internal set { s_persistentDataPath = value; }
+        }
+
+        public static string temporaryCachePath
+        {
+            get { return Engine.PathOutsideConstructor(s_temporaryCachePath); }
+            internal set { s_temporaryCachePath = value; }
+        }
 
         // The StreamingAssets folder next to the program.
         public static string streamingAssetsPath
         {
-            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets"); }
+            get { return Engine.PathOutsideConstructor(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets")); }
         }
     }
 

@@ -142,30 +142,43 @@ namespace UnityEngine
         }
     }
 
-    // The speaker, a device: it keeps its state, and isPlaying is false while paused.
+    // The speaker, a device: it keeps its state, and isPlaying is false while paused. Play starts
+    // from the beginning; UnPause goes on from where Pause stopped.
     public class AudioSource : Component
     {
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
         bool m_paused;
+        float m_position;
+        int m_positionFrame;
 
         public bool isPlaying { get; private set; }
 
+        // The playback position in seconds: it runs with the frames while playing.
+        public float time
+        {
+            get { return isPlaying ? m_position + (Time.frameCount - m_positionFrame) * Time.deltaTime : m_position; }
+        }
+
         public void Play()
         {
+            m_position = 0f;
+            m_positionFrame = Time.frameCount;
             isPlaying = clip != null;
             m_paused = false;
         }
 
         public void Pause()
         {
+            m_position = time;
             m_paused = isPlaying;
             isPlaying = false;
         }
 
         public void UnPause()
         {
+            if (m_paused) m_positionFrame = Time.frameCount;
             isPlaying = isPlaying || m_paused;
             m_paused = false;
         }

@@ -40,6 +40,7 @@ namespace UnityEngine
         internal static readonly List<Component> s_components = new List<Component>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static int s_mainThread;
+        [ThreadStatic] static bool s_constructing;
 
         // Every live component, in the order they were added.
         public static IEnumerable<Component> components { get { return s_components.ToArray(); } }
@@ -94,6 +95,27 @@ namespace UnityEngine
                 else if (!coroutine.m_done && IsReady(coroutine)) Step(coroutine);
             }
             s_coroutines.RemoveAll(coroutine => coroutine.m_done);
+        }
+
+        // A new component. As in the engine, its constructor and field initialisers may not read the
+        // application paths.
+        internal static Component Construct(Type type)
+        {
+            s_constructing = true;
+            try
+            {
+                return (Component)Activator.CreateInstance(type);
+            }
+            finally
+            {
+                s_constructing = false;
+            }
+        }
+
+        internal static string PathOutsideConstructor(string path)
+        {
+            if (s_constructing) throw new InvalidOperationException("Application paths cannot be read from a component's constructor or field initialisers; read them in Awake or Start.");
+            return path;
         }
 
         // Awake, once, for each behaviour of an object that is now active in the hierarchy.

@@ -93,7 +93,7 @@ namespace UnityEngine
             {
                 if (!(component is Transform))
                 {
-                    clones[component] = copy.Attach((Component)Activator.CreateInstance(component.GetType()));
+                    clones[component] = copy.Attach(Engine.Construct(component.GetType()));
                 }
             }
             for (int i = 0; i < source.transform.childCount; i++)
@@ -152,7 +152,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            T component = (T)Attach((Component)Activator.CreateInstance(typeof(T)));
+            T component = (T)Attach(Engine.Construct(typeof(T)));
             Engine.Wake(this);
             return component;
         }

@@ -48,10 +48,13 @@ public class OptionsTests
         Player player = Reader.Start();
         Assert.Contains("music: playing, looped", player.Look());
 
+        player.Run("frames 60");
         player.Run("call MusicPlayer OnPlayOffClick");
         Assert.Contains("music: not playing", player.Look());
+        float pausedAt = Reader.Find<AudioSource>().time;
         player.Run("call MusicPlayer OnPlayOnClick");
         Assert.Contains("music: playing", player.Look());
+        Assert.True(Reader.Find<AudioSource>().time > pausedAt, "the music starts again from the beginning");
     }
 
     [Fact]

@@ -62,15 +62,18 @@ public class ReadingTests
     [Fact]
     public void ASecondLoadWhileOneRunsIsRefused()
     {
-        Player player = Reader.OpenBook();
+        Player player = Reader.Start();
+        player.MakeRoom("Quiet", 0, "Frankenstein", "TheBrothersKaramazov");
         Game game = Reader.Find<Game>();
 
         game.LoadBook("//sdcard/epub/TheBrothersKaramazov.epub", false);
+        player.Frames(1);
         game.LoadBook("//sdcard/epub/Frankenstein.epub", false);
         player.Frames(5);
 
         Assert.Contains("book text: \"Cannot load book while another book is loading\"", player.Look());
         Assert.EndsWith("/TheBrothersKaramazov.epub", Reader.Find<Book>().assetPath);
+        Assert.Contains("//sdcard/epub/TheBrothersKaramazov.epub", SaveManager.GetSaveManager().librarySettings.librarySettings[0].bookList);
     }
 
     [Fact]

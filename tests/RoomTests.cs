@@ -57,6 +57,14 @@ public class RoomTests
 
         player.Click("Big");
         Assert.Equal(2, Reader.Count(player.Look(), " default"));
+
+        // The list built again: its first page alone, and paging from there.
+        player.Click("Select all");
+        BookController.singleton.AddBooksYo(BookController.singleton.GetSelectedBookItemData(), 0, string.Empty);
+        Assert.Equal(3, Reader.Count(player.Look(), " default"));
+        player.Click(">");
+        Assert.Equal(3, Reader.Count(player.Look(), " default"));
+        Assert.Contains("] <", player.Look());
     }
 
     [Fact]
@@ -122,7 +130,7 @@ public class RoomTests
         string screen = player.Look();
         Assert.Contains("LeftEyeAnchor skybox: LibrarySkyboxLeft", screen);
         Assert.Contains("RightEyeAnchor skybox: LibrarySkyboxRight", screen);
-        Assert.Contains("A Quiet Japanese Library in the Mountains\n  [3] BackingButton (selected)", screen);
+        Assert.Contains("A Quiet Japanese Library in the Mountains\n  [2] BackingButton (selected)", screen);
         Assert.Contains("<themeId>1</themeId>", PlayerPrefs.GetString("library"));
     }
 
@@ -221,5 +229,31 @@ public class RoomTests
         player.Click("TheBrothersKaramazov");
         Assert.EndsWith("/TheBrothersKaramazov.epub", Reader.Find<Book>().assetPath);
         Assert.Contains(", location 0", player.Look());
+
+        // A second room after the first one's last page: its arrow is on again.
+        player.Run("call UIStateManager ChangeToBookMenu");
+        player.Click("Select all");
+        player.Run("call UIStateManager Callback_SaveLibrary");
+        player.Run("swipe up");
+        Assert.Contains("] >", player.Look());
+    }
+
+    [Fact]
+    public void MainMenuOfARoomWithNoBooksLeftHidesTheBook()
+    {
+        Player player = Reader.Start();
+        player.MakeRoom("Quiet", 0, "Frankenstein");
+        player.Run("swipe up");
+        File.Delete("/sdcard/epub/Frankenstein.epub");
+        player.Click("Frankenstein");
+        player.Run("swipe up");
+        player = Reader.Restart();
+        player.Click("Quiet");
+
+        player.Run("swipe up");
+
+        string screen = player.Look();
+        Assert.Contains("menu: MainMenu", screen);
+        Assert.Contains("book: hidden", screen);
     }
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -74,6 +75,13 @@ public class SceneTests
         string screen = player.Look();
         Assert.Equal(1, Reader.Count(screen, "Classical Playlist"));
         Assert.DoesNotContain("] >", screen);
+
+        // Built again after paging: the first page alone, and the arrow on.
+        MusicController.singleton.AddMusicItems(Engine.components.OfType<MusicItemData>().ToList());
+        Assert.Equal(3, Reader.Count(player.Look(), "Classical Playlist"));
+        player.Click(">");
+        Assert.Equal(3, Reader.Count(player.Look(), "Classical Playlist"));
+        Assert.Contains("] <", player.Look());
     }
 
     [Fact]
