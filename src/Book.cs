@@ -157,9 +157,9 @@ public class Book : MonoBehaviour {
             m_assetPath = zipFileName;
         }
 
-        // A missing file only sets the error flag; the caller reads didErrorOccur after the
-        // coroutine ends.
-        if (!(File.Exists(assetPath)))
+        // A missing file, or one that is not a zip, only sets the error flag; the caller reads
+        // didErrorOccur after the coroutine ends.
+        if (!(File.Exists(assetPath)) || !ZipFile.IsZipFile(assetPath))
         {
             m_isLoading = false;
             m_didErrorOccur = true;

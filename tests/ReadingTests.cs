@@ -60,6 +60,22 @@ public class ReadingTests
     }
 
     [Fact]
+    public void ABookThatIsNotAZipShowsTheMessageAndLeavesTheRoom()
+    {
+        Reader.Clean();
+        Reader.CopyBundledBook("Frankenstein", "Frankenstein");
+        File.WriteAllText("/sdcard/epub/Broken.epub", "not a zip");
+        Player player = Reader.Restart();
+        player.MakeRoom("Quiet", 0, "Broken", "Frankenstein");
+        player.Run("swipe up");
+
+        player.Click("Broken");
+
+        Assert.Contains("book text: \"Book load of: //sdcard/epub/Broken.epub failed. Removing book from current library\"", player.Look());
+        Assert.DoesNotContain("//sdcard/epub/Broken.epub", SaveManager.GetSaveManager().librarySettings.librarySettings[0].bookList);
+    }
+
+    [Fact]
     public void ASecondLoadWhileOneRunsIsRefused()
     {
         Player player = Reader.Start();
