@@ -78,8 +78,6 @@ public class Game : MonoBehaviour {
 
     //Used to keep track of when books are switched so state can be changed on the book prefab
     private bool m_isBookActive = false;
-
-    private Thread m_bookLoadThread;
     
     Dictionary<OVRGamepadController.Button, bool> m_previousButton = new Dictionary<OVRGamepadController.Button, bool>(){
             {OVRGamepadController.Button.A, false },
