@@ -556,17 +556,22 @@ public class UIStateManager : MonoBehaviour
 
             Directory.CreateDirectory("//sdcard/epub/");
 
-            FileStream fileStream = File.Create(savePathFrankenstein);
-            FileStream otherFileStream = File.Create(savePathBrothers);
+            // A failed read writes no file, so the next launch copies the books again.
+            if (string.IsNullOrEmpty(wwwFrankenstein.error) && string.IsNullOrEmpty(wwwBrothers.error))
+            {
+                using (FileStream fileStream = File.Create(savePathFrankenstein))
+                using (FileStream otherFileStream = File.Create(savePathBrothers))
+                {
+                    var valueResult = wwwFrankenstein.bytes;
+                    fileStream.Write(valueResult, 0, valueResult.Length);
 
-            var valueResult = wwwFrankenstein.bytes;
-            fileStream.Write(valueResult, 0, valueResult.Length);
+                    valueResult = wwwBrothers.bytes;
+                    otherFileStream.Write(valueResult, 0, valueResult.Length);
 
-            valueResult = wwwBrothers.bytes;
-            otherFileStream.Write(valueResult, 0, valueResult.Length);
-
-            fileStream.Close();
-            otherFileStream.Close();
+                    fileStream.Close();
+                    otherFileStream.Close();
+                }
+            }
         }
 
         // Runs whether or not copying happened, so the scan sees the copied books.
