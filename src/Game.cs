@@ -24,7 +24,7 @@ public class Game : MonoBehaviour {
 
 
     //Static variables used to describe the position of the book
-    private static readonly Vector3 POSTION_VECTOR = new Vector3(-0.011f, -0.02f, 1f);
+    private static readonly Vector3 POSITION_VECTOR = new Vector3(-0.011f, -0.02f, 1f);
     private static readonly Quaternion ROTATION_VECTOR = Quaternion.Euler(new Vector3(0, 0, 0));
     public const float SMALL_FONT_SIZE = 0.25f;
     public const float NEUTRAL_FONT_SIZE = 0.5f;
@@ -41,7 +41,7 @@ public class Game : MonoBehaviour {
     public UIStateManager m_uiStateManager;
 
     //The volatile keyword is used to keep the book loading state atomic across threads.
-    private static volatile BookLoadStatus m_isBookLoadComplete = BookLoadStatus.NotStarted;
+    private static volatile BookLoadStatus m_bookLoadStatus = BookLoadStatus.NotStarted;
     //Described any exceptions that occurred during book loading. If not-null, we display it at the end of the book's load in the update method.
     private static volatile string m_errorText = null;
 
@@ -113,18 +113,18 @@ public class Game : MonoBehaviour {
 
         Debug.Log(m_cameraPosition);
 
-        m_bookObject = (GameObject)Instantiate(Resources.Load("prefab_book"), POSTION_VECTOR, ROTATION_VECTOR);
+        m_bookObject = (GameObject)Instantiate(Resources.Load("prefab_book"), POSITION_VECTOR, ROTATION_VECTOR);
         // Values set to give the prefab its page proportions. The text object is placed by hand
         // relative to the book.
         m_bookObject.transform.localScale = new Vector3(0.4947802f, 0.6597071f, 0.6597071f);
         SetBookInactive(false);
 
         m_bookTextObject = (GameObject)Instantiate(Resources.Load("prefab_bookText"), new Vector3(-0.2528f, 0.3022f, m_bookObject.transform.position.z), ROTATION_VECTOR);
-        m_textComponent = ((TextMesh)m_bookTextObject.GetComponent("TextMesh"));
+        m_textComponent = m_bookTextObject.GetComponent<TextMesh>();
         m_textComponent.fontSize = 12;
         m_textComponent.text = string.Empty; 
         m_textComponent.color = Color.black;
-        m_bookTextObject.transform.localScale = new Vector3(0.015f, 0.015f, 1f);
+        m_bookTextObject.transform.localScale = new Vector3(TEXT_SCALE, TEXT_SCALE, 1f);
         m_bookTextObject.SetActive(true);
 
         m_book = m_bookObject.GetComponent<Book>();
@@ -175,10 +175,10 @@ public class Game : MonoBehaviour {
         InputManager.GetInputManager().Update();
         ProcessInput();
         //If the book is loaded and we are not yet out of the book load thread, we can finish loading our book
-        if (m_isBookLoadComplete == BookLoadStatus.Finished)
+        if (m_bookLoadStatus == BookLoadStatus.Finished)
         {
             // Reset before handling, so each finished load is processed only once.
-            m_isBookLoadComplete = BookLoadStatus.NotStarted;
+            m_bookLoadStatus = BookLoadStatus.NotStarted;
             //If we have an error, display it.
             if (m_errorText != null){
                 m_textComponent.text = m_errorText;
@@ -262,10 +262,6 @@ public class Game : MonoBehaviour {
             m_bookObject.transform.position = new Vector3(m_bookObject.transform.position.x, m_bookObject.transform.position.y, (m_bookObject.transform.position.z + 0.05f * yAxis));
             m_bookTextObject.transform.position = new Vector3(m_bookTextObject.transform.position.x, m_bookTextObject.transform.position.y, (m_bookTextObject.transform.position.z + 0.05f * yAxis));
         }
-
-
-
-        MeshRenderer test = ((MeshRenderer)m_bookObject.GetComponent("MeshRenderer"));
     }
 
     void OVRTouchpad_TouchHandler(object sender, System.EventArgs e)
@@ -303,7 +299,7 @@ public class Game : MonoBehaviour {
     /// </summary>
     /// <param name="assetPath">The path to the packaged asset</param>
     public void LoadBook(string assetPath, bool isPackaged){
-        if (m_isBookLoadComplete == BookLoadStatus.Running || m_book.isLoading || WebViewWrapper.isLoaded == WebViewWrapper.LoadState.Loading){
+        if (m_bookLoadStatus == BookLoadStatus.Running || m_book.isLoading || WebViewWrapper.isLoaded == WebViewWrapper.LoadState.Loading){
             string error = "Cannot load book while another book is loading";
             print(error);
             m_textComponent.text = error;
@@ -314,7 +310,7 @@ public class Game : MonoBehaviour {
 
         m_assetPath = assetPath;
         WebViewWrapper.GetWebViewObject().ResetDataString();
-        m_isBookLoadComplete = BookLoadStatus.Running;
+        m_bookLoadStatus = BookLoadStatus.Running;
         
         WebViewWrapper.isLoaded = WebViewWrapper.LoadState.Loading;
 
@@ -346,7 +342,7 @@ public class Game : MonoBehaviour {
 
         // This must be the last step, because Update reads m_errorText as soon as it sees
         // Finished.
-        m_isBookLoadComplete = BookLoadStatus.Finished;
+        m_bookLoadStatus = BookLoadStatus.Finished;
     }
 
     public void LoadLibrary(LibrarySetting librarySetting)

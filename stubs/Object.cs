@@ -174,16 +174,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        // The first component whose type has this name.
-        public Component GetComponent(string type)
-        {
-            foreach (Component component in m_components)
-            {
-                if (component.GetType().Name == type) return component;
-            }
-            return null;
-        }
     }
 
     public class Component : Object
@@ -195,11 +185,6 @@ namespace UnityEngine
         public T GetComponent<T>() where T : Component
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(string type)
-        {
-            return gameObject.GetComponent(type);
         }
     }
 

@@ -34,7 +34,7 @@ static class Reader
         Reset(typeof(SaveManager), "m_saveManager");
         Reset(typeof(WebViewWrapper), "m_webViewObject", "m_isLoaded");
         Reset(typeof(InputManager), "m_inputManager");
-        Reset(typeof(Game), "m_isBookLoadComplete", "m_errorText");
+        Reset(typeof(Game), "m_bookLoadStatus", "m_errorText");
         Reset(typeof(Utils), "m_sfCallback", "m_sThread");
         return new Player(scene, DataDir);
     }
