@@ -188,7 +188,7 @@ public class Game : MonoBehaviour {
                 SaveManager.GetSaveManager().librarySettings.librarySettings[SaveManager.GetSaveManager().currentLibrary].previousBookName = null;
                 OVRPlugin.cpuLevel = 1;
                 OVRPlugin.gpuLevel = 1;
-                WebViewWrapper.isLoaded = WebViewWrapper.LoadState.NotLoaded;
+                WebViewWrapper.loadState = WebViewWrapper.LoadState.NotLoaded;
             } else
             {
                 //Else, read out behavior
@@ -299,7 +299,7 @@ public class Game : MonoBehaviour {
     /// </summary>
     /// <param name="assetPath">The path to the packaged asset</param>
     public void LoadBook(string assetPath, bool isPackaged){
-        if (m_bookLoadStatus == BookLoadStatus.Running || m_book.isLoading || WebViewWrapper.isLoaded == WebViewWrapper.LoadState.Loading){
+        if (m_bookLoadStatus == BookLoadStatus.Running || m_book.isLoading || WebViewWrapper.loadState == WebViewWrapper.LoadState.Loading){
             string error = "Cannot load book while another book is loading";
             print(error);
             m_textComponent.text = error;
@@ -312,7 +312,7 @@ public class Game : MonoBehaviour {
         WebViewWrapper.GetWebViewObject().ResetDataString();
         m_bookLoadStatus = BookLoadStatus.Running;
         
-        WebViewWrapper.isLoaded = WebViewWrapper.LoadState.Loading;
+        WebViewWrapper.loadState = WebViewWrapper.LoadState.Loading;
 
         OVRPlugin.cpuLevel = 3;
         OVRPlugin.gpuLevel = 3;

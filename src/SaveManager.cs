@@ -174,7 +174,7 @@ public class SaveManager
     {
         // The position is read from the web view only when a book has fully loaded there;
         // otherwise the existing data is saved unchanged.
-        if(book!=null && book.assetPath!=null && !book.isLoading && WebViewWrapper.isLoaded == WebViewWrapper.LoadState.Loaded)
+        if(book!=null && book.assetPath!=null && !book.isLoading && WebViewWrapper.loadState == WebViewWrapper.LoadState.Loaded)
         {
             Debug.Log("saving books");
             List<string> bookToDelete = new List<string>(m_readingSettings.bookSettings.Count);

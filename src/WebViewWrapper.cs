@@ -12,10 +12,10 @@ public class WebViewWrapper {
 	/// Set to Loaded only by the page's finished message; it never goes back to an earlier state
 	/// here.
 	/// </summary>
-	static LoadState m_isLoaded;
+	static LoadState m_loadState;
 
 	static private WebViewObject m_webViewObject = null;
-	static public LoadState isLoaded { get{ return m_isLoaded; } set { m_isLoaded = value; }}
+	static public LoadState loadState { get{ return m_loadState; } set { m_loadState = value; }}
 
 	static public WebViewObject GetWebViewObject()
 	{
@@ -35,7 +35,7 @@ public class WebViewWrapper {
 
                         if (id == (int)DeviceBridgeWebView.JSMessageId.PageFinishedLoading)
                         {
-                            WebViewWrapper.isLoaded = WebViewWrapper.LoadState.Loaded;
+                            WebViewWrapper.loadState = WebViewWrapper.LoadState.Loaded;
                             Debug.Log("loaded");
 						
                         }

@@ -32,7 +32,7 @@ static class Reader
     public static Player Restart(string scene = "main")
     {
         Reset(typeof(SaveManager), "m_saveManager");
-        Reset(typeof(WebViewWrapper), "m_webViewObject", "m_isLoaded");
+        Reset(typeof(WebViewWrapper), "m_webViewObject", "m_loadState");
         Reset(typeof(InputManager), "m_inputManager");
         Reset(typeof(Game), "m_bookLoadStatus", "m_errorText");
         Reset(typeof(Utils), "m_sfCallback", "m_sThread");
