@@ -44,7 +44,7 @@ public class BookController : MonoBehaviour {
 	private bool m_allBooksSelected;
 
 	/// <summary>
-	/// The codes AddBooksYo shows after "Error: 0x"; None (0) means no error.
+	/// The codes AddBooks shows after "Error: 0x"; None (0) means no error.
 	/// </summary>
 	public enum ErrorCodes {
 		None,
@@ -118,7 +118,7 @@ public class BookController : MonoBehaviour {
 	/// Rebuilds all state from scratch, so any earlier selection is dropped. Pages are created
 	/// inactive and only the first big page is shown, matching the default pageType.
 	/// </summary>
-	public void AddBooksYo(List<BookItemData> bookDatas, int bookErrorCode, string bookErrorString){
+	public void AddBooks(List<BookItemData> bookDatas, int bookErrorCode, string bookErrorString){
 		bookDataList = bookDatas;
 		previousPageButton = transform.Find("PreviousPageButton").GetComponent<Button>();
 		nextPageButton = transform.Find("NextPageButton").GetComponent<Button>();

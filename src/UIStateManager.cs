@@ -165,7 +165,7 @@ public class UIStateManager : MonoBehaviour
                 }
             
 
-            BookController.singleton.AddBooksYo(bookDataList, m_bookLoadErrorCode, m_bookErrorString);
+            BookController.singleton.AddBooks(bookDataList, m_bookLoadErrorCode, m_bookErrorString);
             
         }
 

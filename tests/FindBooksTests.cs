@@ -78,7 +78,7 @@ public class FindBooksTests
     {
         Player player = Reader.Start("BookTester");
 
-        BookController.singleton.AddBooksYo(new List<BookItemData>(), 0, string.Empty);
+        BookController.singleton.AddBooks(new List<BookItemData>(), 0, string.Empty);
         BookController.singleton.SwitchToSmallBooks();
 
         Assert.Contains("No epub files found on device", player.Look());

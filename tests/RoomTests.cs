@@ -60,7 +60,7 @@ public class RoomTests
 
         // The list built again: its first page alone, and paging from there.
         player.Click("Select all");
-        BookController.singleton.AddBooksYo(BookController.singleton.GetSelectedBookItemData(), 0, string.Empty);
+        BookController.singleton.AddBooks(BookController.singleton.GetSelectedBookItemData(), 0, string.Empty);
         Assert.Equal(3, Reader.Count(player.Look(), " default"));
         player.Click(">");
         Assert.Equal(3, Reader.Count(player.Look(), " default"));
