@@ -183,11 +183,11 @@ public class SaveManager
             if (!m_bookSettingsDictionary.ContainsKey(book.assetPath))
             {
                 BookItemSaveData bookData = new BookItemSaveData();
-                // For "/sdcard/epub/Frankenstein.epub", endIndex 14 and startIndex 26 give the
+                // For "//sdcard/epub/Frankenstein.epub", titleStart 14 and titleEnd 26 give the
                 // title "Frankenstein"; a path with no '.' after the last '/' throws.
-                int endIndex = book.assetPath.LastIndexOf('/') + 1;
-                int startIndex = book.assetPath.LastIndexOf('.');
-                bookData.Title = book.assetPath.Substring(endIndex, startIndex - endIndex);
+                int titleStart = book.assetPath.LastIndexOf('/') + 1;
+                int titleEnd = book.assetPath.LastIndexOf('.');
+                bookData.Title = book.assetPath.Substring(titleStart, titleEnd - titleStart);
                 m_bookSettingsDictionary[book.assetPath] = bookData;
             }
 

@@ -154,10 +154,10 @@ public class UIStateManager : MonoBehaviour
                     BookItemData bookItemData = gameObject.AddComponent<BookItemData>();
                 
                     // The title is the file name without its extension, as in SaveReadingSettings.
-                    int endIndex = epubFilePath.LastIndexOf('/') + 1;
-                    int startIndex = epubFilePath.LastIndexOf('.');
+                    int titleStart = epubFilePath.LastIndexOf('/') + 1;
+                    int titleEnd = epubFilePath.LastIndexOf('.');
 
-                    bookItemData.SaveData.Title = epubFilePath.Substring(endIndex, startIndex - endIndex);
+                    bookItemData.SaveData.Title = epubFilePath.Substring(titleStart, titleEnd - titleStart);
                     bookItemData.SaveData.Author = "default";
                     // The full file path is the book's ID and the key used in SaveManager.
                     bookItemData.SaveData.BookID = epubFilePath;
