@@ -135,8 +135,6 @@ public class Book : MonoBehaviour {
                 yield return null;
             }
 
-            MemoryStream stream = new MemoryStream(www.bytes);
-
             if (!Directory.Exists(EPUB_BOOK_CACHE_ASSET_PATH))
             {
                 try
@@ -323,12 +321,10 @@ public class Book : MonoBehaviour {
 
         if (isBytes)
         {
-            byte[] valueResult = www.bytes;
-            File.WriteAllBytes(dst, valueResult);
+            File.WriteAllBytes(dst, www.bytes);
         } else
         {
-            string valueResult = www.text;
-            File.WriteAllText(dst, valueResult);
+            File.WriteAllText(dst, www.text);
         }
 
         //Return the destination path for further use in the calling method

@@ -45,7 +45,7 @@ public class BookItem : MonoBehaviour {
 		coverImage.GetComponent<Image> ().color = new Color (1f, 1f, 1f, 1f);
 
 		// The button's press and hover tint is applied to the cover picture.
-		gameObject.GetComponent<Button> ().targetGraphic = coverImage.GetComponent<Image>() as Graphic;
+		gameObject.GetComponent<Button> ().targetGraphic = coverImage.GetComponent<Image>();
 		ColorBlock colors = gameObject.GetComponent<Button> ().colors;
 		colors.normalColor = new Color (1f, 1f, 1f, 1f);
 		colors.highlightedColor = new Color (0.7f, 0.7f, 0.7f, 1f);

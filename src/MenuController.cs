@@ -38,7 +38,7 @@ public class MenuController : MonoBehaviour {
 		numPages = (int)(Mathf.Ceil(bookDatas.Count / 4f));
 
 		for (int i = 0; i < numPages; i++) {
-			BookHolder p = (BookHolder)Instantiate (bookHolderPrefab);
+			BookHolder p = Instantiate (bookHolderPrefab);
 			p.transform.SetParent (transform, false);
 
 			BookItemData tl = null;

@@ -16,7 +16,6 @@ public class MusicPlayer : MonoBehaviour {
 
     IEnumerator LoadFile()
     {
-        Path.Combine(Application.streamingAssetsPath, "OldTimes.mp3");
         string audioPath = Path.Combine(Application.streamingAssetsPath, "OldTimes.mp3");
         WWW www = new WWW(audioPath);
         print("loading " + audioPath);

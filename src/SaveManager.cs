@@ -75,9 +75,7 @@ public class SaveManager
             // A null resolver stops the reader from fetching external entities or DTDs named in
             // the stored XML.
             readerSettings.XmlResolver = null;
-            LibrarySettings libSetting = (LibrarySettings)serializer.Deserialize(XmlReader.Create(memStm, readerSettings));
-
-            m_librarySettings = libSetting;
+            m_librarySettings = (LibrarySettings)serializer.Deserialize(XmlReader.Create(memStm, readerSettings));
         }
     }
 
@@ -98,9 +96,7 @@ public class SaveManager
             memStm.Position = 0;   // rewind
             XmlReaderSettings readerSettings = new XmlReaderSettings();
             readerSettings.XmlResolver = null;
-            ReadingSettings newReadingSetting = (ReadingSettings)serializer.Deserialize(XmlReader.Create(memStm, readerSettings));
-
-            m_readingSettings = newReadingSetting;
+            m_readingSettings = (ReadingSettings)serializer.Deserialize(XmlReader.Create(memStm, readerSettings));
 
 
             // Rebuilds the lookup keyed by BookID; a duplicate ID keeps the first entry and logs
