@@ -4,12 +4,8 @@ using System.Collections.Generic;
 //System for all reading settings
 public class ReadingSettings
 {
-    /// <summary>
-    /// The default distance matches NEUTRAL_BOOK_POS (0.9). The default font size matches
-    /// SMALL_FONT_SIZE (0.25).
-    /// </summary>
-    public float cameraZLoc = 0.9f;
-    public float fontSize = 0.25f;
+    public float cameraZLoc = Game.NEUTRAL_BOOK_POS;
+    public float fontSize = Game.SMALL_FONT_SIZE;
     public bool musicEnabled = true;
 
     public List<BookItemSaveData> bookSettings = new List<BookItemSaveData>();
