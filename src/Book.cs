@@ -295,15 +295,15 @@ public class Book : MonoBehaviour {
         }
     }
 
-    void LoadMainHTML(string basicExample){
-        if (File.Exists(basicExample))
+    void LoadMainHTML(string htmlPath){
+        if (File.Exists(htmlPath))
         {
-            string finalBasicExample = "file://" + basicExample;
-            print("File found at: " + finalBasicExample);
-            m_webViewObject.LoadURL(finalBasicExample);
+            string htmlUrl = "file://" + htmlPath;
+            print("File found at: " + htmlUrl);
+            m_webViewObject.LoadURL(htmlUrl);
         } else
         {
-            print("File not found at " + basicExample);
+            print("File not found at " + htmlPath);
         }
     }
 
